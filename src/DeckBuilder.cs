@@ -70,6 +70,7 @@ namespace ダメージ計算機改二
         string SelectedName="";
         private void PictureBox_Click(object sender, EventArgs e)
         {
+            SelectedName = "";
             new ShipTypeSelectDialog((s) =>{SelectedName = s;}).ShowDialog();
             if (SelectedName == "") return;
             var shipobj = new KCDatabase().ships.Where(x => x.name == SelectedName).First();
@@ -82,6 +83,7 @@ namespace ダメージ計算機改二
         public void AddItemPictureBox()
         {
             foreach(var p in ItemPictureBox) form.Controls.Remove(p);
+            foreach(var l in labels) form.Controls.Remove(l);
             int slot = new KCDatabase().ships.Where(x => x.name == SelectedName).First().slot;
 
             ItemPictureBox = new PictureBox[slot];
