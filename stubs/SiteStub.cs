@@ -1,4 +1,4 @@
-// Stand-in for the data site that the deck builder downloads from (kancolle-calc.net), which can't be reached here.
+// Stand-in for the data site that the deck builder downloads from (its URLs are in src/), which can't be reached here.
 // A small HTTP server on the given port: the program reaches it through http_proxy=http://127.0.0.1:PORT.
 // It serves /data/itemdata.js and /data/shipdata.js from the data folder beside it, a blank JPEG for
 // /img/banner/<ship id>.jpg, a blank PNG for /img/deck/it<type>.png and sit<type>.png, and 404 for anything else.
