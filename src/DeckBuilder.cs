@@ -71,9 +71,10 @@ namespace ダメージ計算機改二
         private void PictureBox_Click(object sender, EventArgs e)
         {
             SelectedName = "";
-            new ShipTypeSelectDialog((s) =>{SelectedName = s;}).ShowDialog();
+            using (var dialog = new ShipTypeSelectDialog((s) =>{SelectedName = s;})) dialog.ShowDialog();
             if (SelectedName == "") return;
             var shipobj = new KCDatabase().ships.Where(x => x.name == SelectedName).First();
+            ShippictureBox.Image?.Dispose();
             ShippictureBox.Image = new Bitmap(shipobj.id+".jpg");
             AddItemPictureBox();
 
@@ -82,7 +83,7 @@ namespace ダメージ計算機改二
         string[] itemNames = new string[0];
         public void AddItemPictureBox()
         {
-            foreach(var p in ItemPictureBox) form.Controls.Remove(p);
+            foreach(var p in ItemPictureBox) { form.Controls.Remove(p); p.Image?.Dispose(); }
             foreach(var l in labels) form.Controls.Remove(l);
             int slot = new KCDatabase().ships.Where(x => x.name == SelectedName).First().slot;
 
@@ -127,6 +128,7 @@ namespace ダメージ計算機改二
 
             var iteminfo = new KCDatabase().items.Where(x => x.name == itemNames[slotnum]).First();
             var typenum = iteminfo.type[3];
+            ((PictureBox)sender).Image?.Dispose();
             ((PictureBox)sender).Image = new Bitmap("sit"+typenum+".png");
 
             labels[slotnum].Text = itemNames[slotnum];

@@ -35,12 +35,14 @@ namespace ダメージ計算機改二
             {
                 if (!System.IO.File.Exists("it" + t + ".png"))
                 {
-                    var wc = new System.Net.WebClient();
-                    wc.DownloadFile("http://kancolle-calc.net/img/deck/it" + t + ".png", "it" + t + ".png");
-                    wc.DownloadFile("http://kancolle-calc.net/img/deck/sit" + t + ".png", "sit" + t + ".png");
-                    wc.Dispose();
+                    using (var wc = new System.Net.WebClient())
+                    {
+                        wc.DownloadFile("http://kancolle-calc.net/img/deck/it" + t + ".png", "it" + t + ".png");
+                        wc.DownloadFile("http://kancolle-calc.net/img/deck/sit" + t + ".png", "sit" + t + ".png");
+                    }
                 }
-                imageList.Images.Add(t, Image.FromFile("it" + t + ".png"));
+                using (var image = Image.FromFile("it" + t + ".png"))
+                    imageList.Images.Add(t, new Bitmap(image));
                 listView1.Items.Add(t, t);
             }
 

@@ -57,11 +57,11 @@ namespace ダメージ計算機改二
                 Image imgstart;
                 if (!System.IO.File.Exists(id + ".jpg"))
                 {
-                    var wc = new System.Net.WebClient();
-                    wc.DownloadFile("http://kancolle-calc.net/img/banner/" + id + ".jpg", id + ".jpg");
+                    using (var wc = new System.Net.WebClient())
+                        wc.DownloadFile("http://kancolle-calc.net/img/banner/" + id + ".jpg", id + ".jpg");
                 }
-                imgstart = Image.FromFile(id + ".jpg");
-                ImageList.Images.Add(id, imgstart);
+                using (imgstart = Image.FromFile(id + ".jpg"))
+                    ImageList.Images.Add(id, new Bitmap(imgstart));
 
                 listView1.Items.Add(name, id);
                 Application.DoEvents();
@@ -94,6 +94,7 @@ namespace ダメージ計算機改二
             {
                 components.Dispose();
             }
+            if (disposing) ImageList.Dispose();
             base.Dispose(disposing);
         }
 

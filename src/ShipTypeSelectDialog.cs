@@ -22,7 +22,7 @@ namespace ダメージ計算機改二
         private void ListBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
             string name = "";
-            new ShipSelectDialog((string)listBox1.SelectedItem, (s) => { name = s; }).ShowDialog();
+            using (var dialog = new ShipSelectDialog((string)listBox1.SelectedItem, (s) => { name = s; })) dialog.ShowDialog();
             nameCallBack(name);
             this.Close();
         }

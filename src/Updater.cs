@@ -6,10 +6,11 @@ namespace ダメージ計算機改二
         string ShipDataURL = "http://kancolle-calc.net/data/shipdata.js";
         public void DownloadItemData()
         {
-            var wc = new System.Net.WebClient();
-            wc.DownloadFile(ItemDataURL, "itemdata.js");
-            wc.DownloadFile(ShipDataURL, "shipdata.js");
-            wc.Dispose();
+            using (var wc = new System.Net.WebClient())
+            {
+                wc.DownloadFile(ItemDataURL, "itemdata.js");
+                wc.DownloadFile(ShipDataURL, "shipdata.js");
+            }
         }
     }
 }
