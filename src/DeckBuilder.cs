@@ -100,7 +100,7 @@ namespace ダメージ計算機改二
                 ItemPictureBox[i].Height = 40;
                 ItemPictureBox[i].SizeMode = PictureBoxSizeMode.Zoom;
                 ItemPictureBox[i].Name = Name + "," + i;
-                ItemPictureBox[i].Click += ShippictureBox_Click;
+                ItemPictureBox[i].Click += ItemPictureBox_Click;
                 ItemPictureBox[i].BorderStyle = BorderStyle.FixedSingle;
                 form.Controls.Add(ItemPictureBox[i]);
 
@@ -120,7 +120,7 @@ namespace ダメージ計算機改二
         PictureBox[] ItemPictureBox = new PictureBox[0];
         Label[] labels = new Label[0];
         
-        void ShippictureBox_Click(object sender,EventArgs e)
+        void ItemPictureBox_Click(object sender,EventArgs e)
         {
             int slotnum = int.Parse(((PictureBox)sender).Name.Split(',')[1]);
             new ItemTypeSelectDialog((s)=> {itemNames[slotnum] = s; }).ShowDialog();

@@ -27,7 +27,7 @@ namespace ダメージ計算機改二
             this.Close();
         }
 
-        private void ShipSelectDialog_Load(object sender, EventArgs e)
+        private void ShipTypeSelectDialog_Load(object sender, EventArgs e)
         {
             string[] all = kcdb.ships.Select(x => x.type).ToArray();
 
@@ -66,9 +66,9 @@ namespace ダメージ計算機改二
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(318, 226);
             this.Controls.Add(this.listBox1);
-            this.Name = "ShipSelectDialog";
+            this.Name = "ShipTypeSelectDialog";
             this.Text = "ShipSelectDialog";
-            this.Load += new System.EventHandler(this.ShipSelectDialog_Load);
+            this.Load += new System.EventHandler(this.ShipTypeSelectDialog_Load);
             this.ResumeLayout(false);
         }
     }
