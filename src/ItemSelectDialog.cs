@@ -23,12 +23,12 @@ namespace ダメージ計算機改二
             Close();
         }
 
-        public ItemSelectDialog(string name,Action<string> a)
+        public ItemSelectDialog(string type,Action<string> a)
         {
             this.callBack = a;
             InitializeComponent();
 
-            string[] Names = new KCDatabase().items.Where(x => x.type[3] == int.Parse(name)).Select(x => x.name).ToArray();
+            string[] Names = new KCDatabase().items.Where(x => x.type[3] == int.Parse(type)).Select(x => x.name).ToArray();
             listBox1.Items.AddRange(Names);
         }
 

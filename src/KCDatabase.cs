@@ -15,7 +15,7 @@ namespace ダメージ計算機改二
             string itempath = "itemdata.js", shippath = "shipdata.js";
             if (!File.Exists(shippath)||!File.Exists(itempath))
             {
-                new Updater().DownloadItemData();
+                new Updater().DownloadData();
             }
             var itemt = LoadFile(itempath);
             var shipt = LoadFile(shippath);
@@ -26,9 +26,9 @@ namespace ダメージ計算機改二
         public string LoadFile(string path)
         {
             var sr = new StreamReader(path);
-            var itemt =  sr.ReadToEnd();
+            var text =  sr.ReadToEnd();
             sr.Dispose();
-            return itemt;
+            return text;
         
         }
 

@@ -4,7 +4,7 @@ namespace ダメージ計算機改二
     {
         string ItemDataURL = "http://kancolle-calc.net/data/itemdata.js";
         string ShipDataURL = "http://kancolle-calc.net/data/shipdata.js";
-        public void DownloadItemData()
+        public void DownloadData()
         {
             using (var wc = new System.Net.WebClient())
             {
