@@ -28,10 +28,7 @@ namespace ダメージ計算機改二
             this.listView1.LargeImageList = this.imageList;
             string[] all = new KCDatabase().items.Select(x => x.type[3].ToString()).ToArray();
 
-            var item = new HashSet<string>(all);
-            string[] types = new string[item.Count];
-            item.CopyTo(types, 0);
-            foreach (var t in types)
+            foreach (var t in new HashSet<string>(all))
             {
                 if (!System.IO.File.Exists("it" + t + ".png"))
                 {

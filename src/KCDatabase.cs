@@ -17,11 +17,8 @@ namespace ダメージ計算機改二
             {
                 new Updater().DownloadData();
             }
-            var itemt = LoadFile(itempath);
-            var shipt = LoadFile(shippath);
-
-            DeSerializeJson(itemt, "items");
-            DeSerializeJson(shipt, "ships");
+            DeSerializeJson(LoadFile(itempath), "items");
+            DeSerializeJson(LoadFile(shippath), "ships");
         }
         public string LoadFile(string path)
         {

@@ -10,7 +10,7 @@ namespace ダメージ計算機改二
         [STAThread]
         static void Main(string[] args)
         {
-            KCDatabase kcdb = new KCDatabase();
+            new KCDatabase();
             new DeckBuilder().ShowDialog();
         }
 

@@ -54,14 +54,13 @@ namespace ダメージ計算機改二
                 if (name.IndexOf("梅雨") != -1) continue;
 
                 System.Console.WriteLine(id);
-                Image imgstart;
                 if (!System.IO.File.Exists(id + ".jpg"))
                 {
                     using (var wc = new System.Net.WebClient())
                         wc.DownloadFile("http://kancolle-calc.net/img/banner/" + id + ".jpg", id + ".jpg");
                 }
-                using (imgstart = Image.FromFile(id + ".jpg"))
-                    ImageList.Images.Add(id, new Bitmap(imgstart));
+                using (var image = Image.FromFile(id + ".jpg"))
+                    ImageList.Images.Add(id, new Bitmap(image));
 
                 listView1.Items.Add(name, id);
                 Application.DoEvents();

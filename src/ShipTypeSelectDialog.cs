@@ -31,10 +31,7 @@ namespace ダメージ計算機改二
         {
             string[] all = kcdb.ships.Select(x => x.type).ToArray();
 
-            var item = new HashSet<string>(all);
-            string[] types = new string[item.Count];
-            item.CopyTo(types, 0);
-            listBox1.Items.AddRange(types);
+            listBox1.Items.AddRange(new HashSet<string>(all).ToArray());
         }
 
         protected override void Dispose(bool disposing)
