@@ -144,8 +144,8 @@ namespace ダメージ計算機改二
                                 {
 
                                     
-                                    if (p[i].PropertyType == 0.GetType()) p[i].SetValue(items[index], int.Parse(value));
-                                    if (p[i].PropertyType == " ".GetType())
+                                    if (p[i].PropertyType == typeof(int)) p[i].SetValue(items[index], int.Parse(value));
+                                    if (p[i].PropertyType == typeof(string))
                                     {
                                         value = value.Remove(0, 1);
                                         value = value.Remove(value.Length - 1, 1);
@@ -242,8 +242,8 @@ namespace ダメージ計算機改二
                                     else p[i].SetValue(ships[index], value.Split(',').Select(x => (int?)int.Parse(x)).ToArray());
 
                                 }
-                                if (p[i].PropertyType == 0.GetType()) p[i].SetValue(ships[index], int.Parse(value));
-                                if (p[i].PropertyType == " ".GetType())
+                                if (p[i].PropertyType == typeof(int)) p[i].SetValue(ships[index], int.Parse(value));
+                                if (p[i].PropertyType == typeof(string))
                                 {
                                     value = value.Remove(0, 1);
                                     value = value.Remove(value.Length - 1, 1);
