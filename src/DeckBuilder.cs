@@ -123,7 +123,7 @@ namespace ダメージ計算機改二
         void ItemPictureBox_Click(object sender,EventArgs e)
         {
             int slotnum = int.Parse(((PictureBox)sender).Name.Split(',')[1]);
-            new ItemTypeSelectDialog((s)=> {itemNames[slotnum] = s; }).ShowDialog();
+            using (var dialog = new ItemTypeSelectDialog((s)=> {itemNames[slotnum] = s; })) dialog.ShowDialog();
             if (string.IsNullOrEmpty(itemNames[slotnum])) return;
 
             var iteminfo = new KCDatabase().items.Where(x => x.name == itemNames[slotnum]).First();

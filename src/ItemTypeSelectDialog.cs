@@ -50,7 +50,7 @@ namespace ダメージ計算機改二
         {
             string itemname = "";
             string itemtype = listView1.SelectedItems[0].Text;
-            new ItemSelectDialog(itemtype, (s)=> { itemname = s; }).ShowDialog();
+            using (var dialog = new ItemSelectDialog(itemtype, (s)=> { itemname = s; })) dialog.ShowDialog();
             callBack(itemname);
             Close();
         }
@@ -61,6 +61,7 @@ namespace ダメージ計算機改二
             {
                 components.Dispose();
             }
+            if (disposing) imageList.Dispose();
             base.Dispose(disposing);
         }
 
